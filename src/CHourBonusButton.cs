@@ -47,6 +47,7 @@ namespace SolvoTix
 			// The translated text is fetched each time the object is enabled, so a language change
 			// made while it was disabled is picked up on re-enable.
 			finalText= CTranslation.Instance.GetText(finalTextId);
+			CTranslation.Instance.OnLanguageChanged += OnLanguageChanged;
 			if (eventTimeData.Length == 0)
 			{
 				// Gives the timer a default key when none is set, so every button left without a
@@ -67,6 +68,14 @@ namespace SolvoTix
 			// The coroutine stops when the object is disabled, and OnEnable starts a new one, so
 			// only one refresh loop runs at a time.
 			StartCoroutine(UpdateTextEverySecond());
+		}
+
+		protected void OnDisable()
+		{
+			if (CTranslation.instantiated)
+			{
+				CTranslation.Instance.OnLanguageChanged -= OnLanguageChanged;
+			}
 		}
 
 		private void Start()
