@@ -12,6 +12,7 @@ namespace SolvoTix
 	public class CRealTimeCounter : CExtendedMonoBehaviour
 	{
 		private DateTime timerEndTimestamp;
+		private Coroutine tickCoroutine;
 		
 		[SerializeField][Tooltip("Klíč, pod kterým se ukládá časová známka. Musí být pro každý objekt jiná!")]
 		protected string key;
@@ -24,7 +25,7 @@ namespace SolvoTix
 			// A stored timestamp wins over the default, so a countdown carries on across restarts.
 			// With nothing stored, it starts a fresh timeToCountdown from now.
 			timerEndTimestamp = ReadTimestamp(key, UnbiasedTime.Instance.Now().AddSeconds(timeToCountdown));
-			StartCoroutine(OneSecondTick());
+			tickCoroutine = StartCoroutine(OneSecondTick());
 		}
 		
 
@@ -45,9 +46,9 @@ namespace SolvoTix
 			// Reading back right after the write always returns the written value, because a
 			// nonzero binary is stored.
 			timerEndTimestamp = ReadTimestamp(key, UnbiasedTime.Instance.Now().AddSeconds(timeToCountdown));
-			// Each reset starts another tick coroutine, and an earlier one that has not ended is
-			// not stopped.
-			StartCoroutine(OneSecondTick());
+			// The earlier tick coroutine is stopped, so only one calls OnCountdownFinished.
+			StopCoroutine(tickCoroutine);
+			tickCoroutine = StartCoroutine(OneSecondTick());
 		}
 
 		public TimeSpan GetTimeRemaining()

@@ -70,10 +70,23 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Component
 	{
-		public void StartCoroutine(IEnumerator pRoutine)
+		public Coroutine StartCoroutine(IEnumerator pRoutine)
 		{
-			Host.Run(this, pRoutine);
+			return Host.Run(this, pRoutine);
 		}
+
+		public void StopCoroutine(Coroutine pRoutine)
+		{
+			Host.routines.Remove(pRoutine);
+		}
+	}
+
+	/// <summary>A running coroutine, as StartCoroutine hands it out.</summary>
+	public class Coroutine
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator body;
+		internal float resumeAt;
 	}
 
 	public class GameObject : Object
@@ -171,15 +184,8 @@ namespace UnityEngine
 	{
 		internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		internal class Routine
-		{
-			public MonoBehaviour owner;
-			public IEnumerator body;
-			public float resumeAt;
-		}
-
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static readonly List<Routine> routines = new List<Routine>();
+		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
 		/// <summary>Plays frames for pSeconds of real time: Start once, Update, then the coroutines that are due.</summary>
@@ -277,14 +283,15 @@ namespace UnityEngine
 			method?.Invoke(pTarget, BindingFlags.DoNotWrapExceptions, null, pArguments, null);
 		}
 
-		internal static void Run(MonoBehaviour pOwner, IEnumerator pBody)
+		internal static Coroutine Run(MonoBehaviour pOwner, IEnumerator pBody)
 		{
-			var routine = new Routine { owner = pOwner, body = pBody };
+			var routine = new Coroutine { owner = pOwner, body = pBody };
 			routines.Add(routine);
 			Step(routine);
+			return routine;
 		}
 
-		private static void Step(Routine pRoutine)
+		private static void Step(Coroutine pRoutine)
 		{
 			if (!pRoutine.body.MoveNext())
 			{

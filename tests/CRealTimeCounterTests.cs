@@ -23,6 +23,8 @@ namespace SolvoTix.Tests
 			Console.SetOut(log);
 			var counter = Build(NewKey(), 1);
 			Assert.False(counter.CountdownFinished());
+			// A reset while the countdown runs replaces its tick loop, so the end is still logged once.
+			counter.ResetTimer();
 			Host.Play(2.2f);
 			Assert.True(counter.CountdownFinished());
 			Assert.Single(Regex.Matches(log.ToString(), "countdown finished"));
