@@ -255,8 +255,7 @@ public class CUIEffects : CExtendedMonoBehaviour
 
 		if (needToInstantiate > 0)
 		{
-			var type = particleTypes[particleTypeIndex];
-			InstantiateParticlesOfType(type, needToInstantiate, particleTypeIndex);
+			InstantiateParticlesOfType(particleTypes[particleTypeIndex], needToInstantiate, particleTypeIndex);
 		}
 	}
 
@@ -269,16 +268,15 @@ public class CUIEffects : CExtendedMonoBehaviour
 		}
 	}
 
-	private void InstantiateParticlesOfType(ParticleType tmpType, int poolSize, int particleTypeIndex)
+	private void InstantiateParticlesOfType(ParticleType particleType, int poolSize, int particleTypeIndex)
 	{
 		for (int j = 0; j < poolSize; j++)
 		{
-			var sourceImage = tmpType.GetSourceImageToPool;
 			// Copies are parented to the holder and start inactive until launched.
-			var objectToPool = Instantiate(sourceImage.gameObject, tmpType.GetParticlesHolder.transform);
+			var objectToPool = Instantiate(particleType.GetSourceImageToPool.gameObject, particleType.GetParticlesHolder.transform);
 			objectToPool.SetActive(false);
-			var particle = new Particle(objectToPool, tmpType.GetFromPosition, tmpType.GetBeginningOffset,
-				tmpType.GetToPosition, tmpType.GetDestinationOffset);
+			var particle = new Particle(objectToPool, particleType.GetFromPosition, particleType.GetBeginningOffset,
+				particleType.GetToPosition, particleType.GetDestinationOffset);
 			listForEachParticleType[particleTypeIndex].Add(particle);
 		}
 	}
@@ -305,7 +303,7 @@ public class CUIEffects : CExtendedMonoBehaviour
 			pt.Tweening = true;
 			pt.ParticleTransform.position = pt.FromPosition.position + pt.BeginningOffset;
 			// Holds the start position so the completion callback can put the particle back there.
-			var tmpPosition = pt.ParticleTransform.position;
+			var startPosition = pt.ParticleTransform.position;
 			if (explosion)
 			{
 				pt.ParticleTransform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
@@ -346,7 +344,7 @@ public class CUIEffects : CExtendedMonoBehaviour
 				{
 					// Resets the particle and frees it for reuse only when the move completes.
 					pt.ObjectToPool.SetActive(false);
-					pt.ParticleTransform.position = tmpPosition;
+					pt.ParticleTransform.position = startPosition;
 					pt.ParticleTransform.rotation = Quaternion.identity;
 					pt.Tweening = false;
 				});
