@@ -151,7 +151,7 @@ namespace SolvoTix
 				}
 			}
 
-			timeText.text = (toText);
+			timeText.text = toText;
 		}
 
 

@@ -50,8 +50,7 @@ namespace SolvoTix
 			// A modulo that stays positive wraps in both directions: with Count 3, index -1
 			// becomes 2 and index 3 becomes 0. An empty componentTextKeys makes Count zero, and
 			// the modulo throws.
-			int qualityIndex = ((pComponentIndex % Count) + Count) % Count;
-			currentComponentIndex = qualityIndex;
+			currentComponentIndex = ((pComponentIndex % Count) + Count) % Count;
 			RefreshComponentText();
 			RefreshComponent();
 		}
